@@ -269,7 +269,7 @@ namespace dummyReader
             }
             catch (Exception ex)
             {
-
+                this.errMsg = ex.Message;
                 ErrorLog.Log(ErrorLogType.FILE, string.Format("{0}: Error connecting to the database: {1}", this.instanceName, ex.Message));
                 return false;
             }
