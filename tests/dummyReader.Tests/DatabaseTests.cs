@@ -153,10 +153,8 @@ namespace dummyReader.Tests
             Ui.Run(() =>
             {
                 Ui.Feed(Incident);
-                Ui.Start();
-                FormMain form = Ui.Instances().Single();
+                FormMain form = Ui.StartEnabled();
                 TextBox clock = Ui.Find<TextBox>(form, "textBoxClock");
-                Ui.Click(form, "radButtonPlayPause");
                 Ui.Find<NumericUpDown>(form, "numericUpDownDatafeedInterval").Value = 1;
                 Assert.Equal("1:00", clock.Text);
                 Ui.WaitFor(() => clock.Text == "0:59", 3);
@@ -173,10 +171,8 @@ namespace dummyReader.Tests
             Ui.Run(() =>
             {
                 Ui.Feed(Incident);
-                Ui.Start();
-                FormMain form = Ui.Instances().Single();
+                FormMain form = Ui.StartEnabled();
                 TextBox clock = Ui.Find<TextBox>(form, "textBoxClock");
-                Ui.Click(form, "radButtonPlayPause");
                 Ui.WaitFor(() => clock.Text == "14:59", 3);
 
                 Assert.EndsWith("Feed read successfully.", Ui.ReadNow(form));

@@ -8,14 +8,6 @@ namespace dummyReader.Tests
     /// </summary>
     public class FeedTests
     {
-        private static FormMain StartEnabled()
-        {
-            Ui.Start();
-            FormMain form = Ui.Instances().Single();
-            Ui.Click(form, "radButtonPlayPause");
-            return form;
-        }
-
         [Fact]
         public void FeedReadWritesIncidentsAndDriveTimes()
         {
@@ -23,7 +15,7 @@ namespace dummyReader.Tests
             {
                 Ui.Feed("<incident marketId=\"1\" incidentId=\"A1\" incidentType=\"4\" severity=\"3\" shortDescription=\"Crash\" fullDescription=\"Crash at exit 4\" roadName=\"I-5\" direction=\"N\"/>",
                     "<drivetime pathId=\"P1\" pathStartPoint=\"Bridge\" pathEndPoint=\"Harbor\" driveTimeMinutes=\"12\" pathName=\"Harbor run\"/>");
-                FormMain form = StartEnabled();
+                FormMain form = Ui.StartEnabled();
                 Assert.EndsWith("Feed read successfully.", Ui.ReadNow(form));
                 string source = Ui.Rows("SELECT ID FROM sources").Single();
                 Assert.Equal(new[]
@@ -43,7 +35,7 @@ namespace dummyReader.Tests
                 Ui.Feed("<incident marketId=\"1\" incidentId=\"A1\" incidentType=\"1\" severity=\"1\" shortDescription=\"Works\" roadName=\"I-5\"/>",
                     "<incident marketId=\"1\" incidentId=\"A2\" incidentType=\"2\" severity=\"1\" roadName=\"I-90\"/>",
                     "<incident marketId=\"2\" incidentId=\"B1\" incidentType=\"1\" severity=\"1\" roadName=\"I-405\"/>");
-                FormMain form = StartEnabled();
+                FormMain form = Ui.StartEnabled();
                 Ui.ReadNow(form);
                 string kept = Ui.Rows("SELECT ID FROM traffic WHERE datafeedChar='A1'").Single();
                 Assert.Equal(new[] { "A1", "A2" }, Ui.Rows("SELECT datafeedChar FROM traffic ORDER BY ID"));
@@ -62,7 +54,7 @@ namespace dummyReader.Tests
                 Ui.Feed("<drivetime pathId=\"P1\" pathStartPoint=\"Downtown - Uptown\" pathEndPoint=\"Airport | 25 | Metro\" driveTimeMinutes=\"40\"/>",
                     "<drivetime pathId=\"P2\" pathStartPoint=\"Bridge\" pathEndPoint=\"Harbor\" driveTimeMinutes=\"12\"/>",
                     "<drivetime pathId=\"P3\" pathStartPoint=\"Mall\" pathEndPoint=\"Park | 10 | Suburbs\" driveTimeMinutes=\"15\"/>");
-                FormMain form = StartEnabled();
+                FormMain form = Ui.StartEnabled();
                 Ui.ReadNow(form);
                 Assert.Equal(new[] { "P1|Downtown|Uptown to Airport|40|25", "P2|Bridge|Harbor|12|12" }, Ui.Rows("SELECT datafeedChar, roadName, route, currentDriveTime, normalDriveTime FROM traffic ORDER BY ID"));
 
@@ -79,7 +71,7 @@ namespace dummyReader.Tests
             {
                 Ui.Feed("<incident marketId=\"1\" incidentId=\"X1\" incidentType=\"9\" severity=\"1\" roadName=\"I-5\"/>",
                     "<incident marketId=\"1\" incidentId=\"A1\" incidentType=\"6\" severity=\"1\" roadName=\"I-90\"/>");
-                FormMain form = StartEnabled();
+                FormMain form = Ui.StartEnabled();
                 string status = Ui.ReadNow(form);
                 Assert.Equal(new[] { "A1|police" }, Ui.Rows("SELECT datafeedChar, traffic_type.name FROM traffic JOIN traffic_type ON typeID=traffic_type.ID"));
                 Assert.DoesNotContain("Feed read successfully.", status);
@@ -93,7 +85,7 @@ namespace dummyReader.Tests
             Ui.Run(() =>
             {
                 Ui.Feed("<incident marketId=\"1\" incidentId=\"A1\" incidentType=\"4\" severity=\"1\" roadName=\"I-5\"/>");
-                FormMain form = StartEnabled();
+                FormMain form = Ui.StartEnabled();
                 Ui.Database(false);
                 string status = Ui.ReadNow(form);
                 Ui.Database(true);

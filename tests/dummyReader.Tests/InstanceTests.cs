@@ -11,7 +11,7 @@ namespace dummyReader.Tests
     public class InstanceTests
     {
         [Fact]
-        public void StartWithNothingSavedOpensOneInstanceWithTheDefaults()
+        public void StartOpensOneDefaultInstanceAndNewInstanceAnother()
         {
             Ui.Run(() =>
             {
@@ -97,9 +97,7 @@ namespace dummyReader.Tests
                 Assert.Equal("North", form.Text);
                 Ui.Exit(main);
 
-                Ui.Start();
-                form = Ui.Instances().Single();
-                Ui.Click(form, "radButtonPlayPause");
+                form = Ui.StartEnabled();
                 Ui.ReadNow(form);
                 Assert.Equal(new[] { "North Driving Times", "North Incidents" }, Ui.Rows("SELECT name FROM traffic_report ORDER BY name"));
             });

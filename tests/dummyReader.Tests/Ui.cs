@@ -105,6 +105,17 @@ namespace dummyReader.Tests
             return main;
         }
 
+        /// <summary>
+        /// Starts with one instance and turns its feed on with Play/Pause.
+        /// </summary>
+        public static FormMain StartEnabled()
+        {
+            Start();
+            FormMain form = Instances().Single();
+            Click(form, "radButtonPlayPause");
+            return form;
+        }
+
         public static List<FormMain> Instances()
         {
             return Application.OpenForms.OfType<FormMain>().ToList();
