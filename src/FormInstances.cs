@@ -14,6 +14,7 @@ namespace dummyReader
     public class FormInstances : Form
     {
         private const string INSTANCES_FILE = "instances.xml";
+        private static readonly XmlSerializer serializer = new XmlSerializer(typeof(List<Instance>));
         private Button buttonNewInstance;
 
         public FormInstances()
@@ -51,7 +52,6 @@ namespace dummyReader
             List<Instance> instances = new List<Instance>();
             if (File.Exists(INSTANCES_FILE))
             {
-                XmlSerializer serializer = new XmlSerializer(typeof(List<Instance>));
                 using (StreamReader reader = new StreamReader(INSTANCES_FILE))
                 {
                     instances = (List<Instance>)serializer.Deserialize(reader);
@@ -85,7 +85,6 @@ namespace dummyReader
 
         private void FormInstances_FormClosed(object sender, FormClosedEventArgs e)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(List<Instance>));
             using (StreamWriter writer = new StreamWriter(INSTANCES_FILE))
             {
                 serializer.Serialize(writer, Globals.instances);
