@@ -119,7 +119,7 @@ namespace dummyReader
         private string contentGroup = "Global";
         /// <summary>
         /// Written on the UI thread by the content-group combo and read by the datafeed worker,
-        /// hence the lock around it.
+        /// hence the lock around it, which also keeps hubID in step with it.
         /// </summary>
         private string _hubClause = string.Empty;
         private readonly object locker = new object();
@@ -560,6 +560,16 @@ namespace dummyReader
                     drivingTimesTypeID = (int)this.dbCommand.LastInsertedId;
                 }
 
+                // One read takes hubID and hubClause together, so its lookups and inserts keep
+                // to one content group even when the combo changes while it runs.
+                int? hubID;
+                string hubClause;
+                lock (this.locker)
+                {
+                    hubID = this.hubID;
+                    hubClause = this._hubClause;
+                }
+
                 foreach (Report rpt in this.reports)
                 {
                     // incidents - get or create report tracking record
@@ -570,7 +580,7 @@ namespace dummyReader
                     // hubClause limits the lookup to the selected content group, so the same
                     // report name can exist once per group. A new report row gets that group's
                     // hubID, or none for Global.
-                    this.dbCommand.CommandText = "SELECT ID FROM traffic_report WHERE name='" + MySqlHelper.EscapeString(reportName) + "'" + this.hubClause;
+                    this.dbCommand.CommandText = "SELECT ID FROM traffic_report WHERE name='" + MySqlHelper.EscapeString(reportName) + "'" + hubClause;
                     msdr = this.dbCommand.ExecuteReader();
                     if (msdr.HasRows)
                     {
@@ -581,8 +591,8 @@ namespace dummyReader
                     else
                     {
                         msdr.Close();
-                        if (this.hubID == null) this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, sourceID) VALUES ('{0}', '{0}', {1})", MySqlHelper.EscapeString(reportName), this.dataSourceID);
-                        else this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, hubID, sourceID) VALUES ('{0}', '{0}', {1}, {2})", MySqlHelper.EscapeString(reportName), this.hubID, this.dataSourceID);
+                        if (hubID == null) this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, sourceID) VALUES ('{0}', '{0}', {1})", MySqlHelper.EscapeString(reportName), this.dataSourceID);
+                        else this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, hubID, sourceID) VALUES ('{0}', '{0}', {1}, {2})", MySqlHelper.EscapeString(reportName), hubID, this.dataSourceID);
                         this.dbCommand.ExecuteNonQuery();
                         reportID = (int)this.dbCommand.LastInsertedId;
                     }
@@ -707,7 +717,7 @@ namespace dummyReader
                     reportName = string.Format(DRIVE_TIMES_TOPIC, rpt.report);
 
                     // reportID is reused here, now pointing at the report's driving-times row.
-                    this.dbCommand.CommandText = "SELECT ID FROM traffic_report WHERE name='" + MySqlHelper.EscapeString(reportName) + "'" + this.hubClause;
+                    this.dbCommand.CommandText = "SELECT ID FROM traffic_report WHERE name='" + MySqlHelper.EscapeString(reportName) + "'" + hubClause;
                     msdr = this.dbCommand.ExecuteReader();
                     if (msdr.HasRows)
                     {
@@ -718,8 +728,8 @@ namespace dummyReader
                     else
                     {
                         msdr.Close();
-                        if (this.hubID == null) this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, sourceID) VALUES ('{0}', '{0}', {1})", MySqlHelper.EscapeString(reportName), this.dataSourceID);
-                        else this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, hubID, sourceID) VALUES ('{0}', '{0}', {1}, {2})", MySqlHelper.EscapeString(reportName), this.hubID, this.dataSourceID);
+                        if (hubID == null) this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, sourceID) VALUES ('{0}', '{0}', {1})", MySqlHelper.EscapeString(reportName), this.dataSourceID);
+                        else this.dbCommand.CommandText = string.Format("INSERT INTO traffic_report (name, broadcastName, hubID, sourceID) VALUES ('{0}', '{0}', {1}, {2})", MySqlHelper.EscapeString(reportName), hubID, this.dataSourceID);
                         this.dbCommand.ExecuteNonQuery();
                         reportID = (int)this.dbCommand.LastInsertedId;
                     }
@@ -1081,17 +1091,21 @@ namespace dummyReader
         {
             this.contentGroup = this.comboBoxContentGroup.Text;
 
-            // A name not in the dictionary leaves hubID null, which is treated the same as Global.
-            this.contentGroups.TryGetValue(this.contentGroup, out this.hubID);
-            if (this.hubID != null)
+            lock (this.locker)
             {
-                // For example, hubID 7 gives " AND hubID=7". The leading space is needed because
-                // the clause is appended right after the closing quote of the name.
-                this.hubClause = string.Format(" AND hubID={0}", this.hubID);
-            }
-            else
-            {
-                this.hubClause = " AND hubID IS NULL";
+                // A name not in the dictionary leaves hubID null, which is treated the same as
+                // Global.
+                this.contentGroups.TryGetValue(this.contentGroup, out this.hubID);
+                if (this.hubID != null)
+                {
+                    // For example, hubID 7 gives " AND hubID=7". The leading space is needed
+                    // because the clause is appended right after the closing quote of the name.
+                    this.hubClause = string.Format(" AND hubID={0}", this.hubID);
+                }
+                else
+                {
+                    this.hubClause = " AND hubID IS NULL";
+                }
             }
         }
 
