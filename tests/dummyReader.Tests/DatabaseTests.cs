@@ -10,8 +10,8 @@ using Xunit;
 namespace dummyReader.Tests
 {
     /// <summary>
-    /// Jobs 6 to 12: connect and retry, Test DB Connect, Get DB Info, content group, Play/Pause,
-    /// countdown and Read Now.
+    /// Connect and retry, Test DB Connect, Get DB Info, content group, Play/Pause, countdown and
+    /// Read Now.
     /// </summary>
     public class DatabaseTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 namespace dummyReader.Tests
 {
     /// <summary>
-    /// Job 13, the feed read, and the rules it rests on.
+    /// The feed read, and the rules it rests on.
     /// </summary>
     public class FeedTests
     {

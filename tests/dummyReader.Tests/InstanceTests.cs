@@ -6,7 +6,7 @@ using Xunit;
 namespace dummyReader.Tests
 {
     /// <summary>
-    /// Jobs 1 to 5: start, new instance, exit and restore, delete, rename.
+    /// Start, new instance, exit and restore, delete, rename.
     /// </summary>
     public class InstanceTests
     {
