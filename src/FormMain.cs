@@ -567,7 +567,7 @@ namespace dummyReader
                 lock (this.locker)
                 {
                     hubID = this.hubID;
-                    hubClause = this._hubClause;
+                    hubClause = this.hubClause;
                 }
 
                 foreach (Report rpt in this.reports)
